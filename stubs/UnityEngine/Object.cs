@@ -1,0 +1,193 @@
+// A stand-in for Unity's objects, components and scene, for the jam's scripts: not Unity.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        public string name;
+
+        // Clones a GameObject with its components and children; references inside it point to the clone.
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            var map = new Dictionary<object, object>();
+            var clone = ((GameObject)original).Clone(null, map);
+            foreach (var m in map.Values.OfType<MonoBehaviour>())
+                for (var t = m.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (f.GetValue(m) is object v && map.TryGetValue(v, out var c)) f.SetValue(m, c);
+            clone.transform.position = position;
+            clone.transform.rotation = rotation;
+            return clone;
+        }
+
+        public static void Destroy(Object obj) { Destroy(obj, 0f); }
+
+        // Removes the object at the end of the frame, after t seconds of game time.
+        public static void Destroy(Object obj, float t)
+        {
+            Application.destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+        }
+
+        public static T FindObjectOfType<T>() where T : class
+        {
+            return GameObject.scene.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+        }
+    }
+
+    public class GameObject : Object
+    {
+        public static readonly List<GameObject> scene = new List<GameObject>(); // the loaded scene's objects; prefabs stay out
+        public string tag = "Untagged";
+        public Transform transform;
+        internal readonly List<Component> components = new List<Component>();
+        bool active = true;
+
+        // For the host: a child stays in or out of the scene with its parent; a prefab stays out.
+        public GameObject(string name, GameObject parent = null, bool prefab = false)
+        {
+            this.name = name;
+            transform = AddComponent<Transform>();
+            transform.parent = parent?.transform;
+            if (parent == null ? !prefab : scene.Contains(parent)) scene.Add(this);
+        }
+
+        public bool activeSelf { get { return active; } }
+        public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+        public void SetActive(bool value) { active = value; }
+
+        public T AddComponent<T>() where T : Component, new()
+        {
+            var c = new T { gameObject = this };
+            components.Add(c);
+            return c;
+        }
+
+        public T GetComponent<T>() where T : class { return components.OfType<T>().FirstOrDefault(); }
+        public T GetComponentInChildren<T>() where T : class { return GetComponentsInChildren<T>().FirstOrDefault(); }
+        public T GetComponentInParent<T>() where T : class
+        {
+            return GetComponent<T>() ?? transform.parent?.gameObject.GetComponentInParent<T>();
+        }
+        public T[] GetComponentsInChildren<T>() where T : class
+        {
+            return Tree().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+        }
+
+        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            return scene.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+        }
+
+        internal IEnumerable<GameObject> Tree() { return transform.children.SelectMany(c => c.gameObject.Tree()).Prepend(this); }
+
+        internal GameObject Clone(GameObject parent, Dictionary<object, object> map)
+        {
+            var g = new GameObject(name, parent) { tag = tag, active = active };
+            g.transform.position = transform.position;
+            g.transform.rotation = transform.rotation;
+            map[this] = g;
+            map[transform] = g.transform;
+            foreach (var c in components.Skip(1))
+            {
+                var k = c.Copy();
+                k.gameObject = g;
+                g.components.Add(k);
+                map[c] = k;
+            }
+            foreach (var t in transform.children) t.gameObject.Clone(g, map);
+            return g;
+        }
+
+        internal void Remove()
+        {
+            transform.parent = null;
+            foreach (var g in Tree().ToList()) scene.Remove(g);
+        }
+    }
+
+    public class Component : Object
+    {
+        public GameObject gameObject { get; internal set; }
+        public Transform transform { get { return gameObject.transform; } }
+        public string tag { get { return gameObject.tag; } }
+        public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
+        internal Component Copy() { return (Component)MemberwiseClone(); }
+    }
+
+    public class Behaviour : Component
+    {
+        public bool enabled = true;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool started;
+
+        // Calls the script's method of that name, public or private; what it throws is written out and the frame goes on.
+        public void SendMessage(string methodName, object value = null)
+        {
+            var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            try { m?.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }); }
+            catch (TargetInvocationException e) { Console.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message); }
+        }
+    }
+
+    // Positions are world positions: moving a transform moves its children too. Rotations do not carry to children.
+    public class Transform : Component
+    {
+        internal readonly List<Transform> children = new List<Transform>();
+        public Quaternion rotation = Quaternion.LookRotation(new Vector3(0, 0, 1));
+        Vector3 pos;
+        Transform up;
+
+        public Vector3 position
+        {
+            get { return pos; }
+            set
+            {
+                var d = value - pos;
+                pos = value;
+                foreach (var c in children) c.position += d;
+            }
+        }
+        public Vector3 forward { get { return rotation.forward; } }
+        public Transform parent
+        {
+            get { return up; }
+            set
+            {
+                up?.children.Remove(this);
+                up = value;
+                up?.children.Add(this);
+            }
+        }
+        public void LookAt(Transform target) { rotation = Quaternion.LookRotation(target.position - position); }
+        public void DetachChildren() { foreach (var c in children.ToList()) c.parent = null; }
+    }
+
+    public struct Vector3
+    {
+        public float x, y, z;
+        public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+        public float magnitude { get { return (float)Math.Sqrt(Dot(this, this)); } }
+        public Vector3 normalized { get { return magnitude > 0 ? this / magnitude : this; } }
+        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+        public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+        public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+        public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+        public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
+    }
+
+    // Stands for a facing direction only: no real rotations.
+    public struct Quaternion
+    {
+        public Vector3 forward;
+        public static Quaternion LookRotation(Vector3 forward) { return new Quaternion { forward = forward.normalized }; }
+    }
+}
