@@ -1,38 +1,35 @@
 // A stand-in for Unity's animation, rendering, audio and movie parts: not Unity. Nothing is drawn or heard.
-namespace UnityEngine
+namespace UnityEngine;
+
+public class Animator : Behaviour
 {
-    public class Animator : Behaviour
-    {
-        public string state;
-        public void CrossFade(string stateName, float transitionDuration) { state = stateName; }
-    }
+    public string state;
+    public void CrossFade(string stateName, float transitionDuration) => state = stateName;
+}
 
-    public class MeshRenderer : Component
-    {
-        public bool enabled = true;
-    }
+public class MeshRenderer : Component
+{
+    public bool enabled = true;
+}
 
-    public class Canvas : Behaviour { }
+public class Canvas : Behaviour { }
+public class AudioClip : Object { }
+public class Texture : Object { }
 
-    public class AudioClip : Object { }
+public class AudioSource : Behaviour
+{
+    public AudioClip clip;
+    public bool isPlaying;
+    public void Play() => isPlaying = true;
+    public void Stop() => isPlaying = false;
+}
 
-    public class AudioSource : Behaviour
-    {
-        public AudioClip clip;
-        public bool isPlaying;
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-    }
-
-    public class Texture : Object { }
-
-    // Plays for duration seconds of game time after Play.
-    public class MovieTexture : Texture
-    {
-        public AudioClip audioClip;
-        public float duration;
-        float end;
-        public bool isPlaying { get { return Time.time < end; } }
-        public void Play() { end = Time.time + duration; }
-    }
+// Plays for duration seconds of game time after Play.
+public class MovieTexture : Texture
+{
+    public AudioClip audioClip;
+    public float duration;
+    float end;
+    public bool isPlaying => Time.time < end;
+    public void Play() => end = Time.time + duration;
 }
