@@ -1,6 +1,5 @@
-// The host: it does Unity's part for the jam's scripts on the stand-in in stubs/. It builds the scenes
-// in code, reads the player's input from standard input, a line a frame, runs the frames and prints
-// what the screen shows: texts and dropdowns when they change, canvases when they show or hide.
+// The host: Unity's part for the jam's scripts, on the stand-in in stubs/. It builds the scenes in code,
+// reads the player's input, a line a frame, and prints what the screen shows.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,22 +12,23 @@ using Object = UnityEngine.Object;
 public static class Program
 {
     static int lang;
-    static readonly Dictionary<Object, string> shown = new Dictionary<Object, string>();
+    static readonly Dictionary<GameObject, string> shown = new();
 
-    public static void Main(string[] args)
-    {
-        Play(args.Length > 0 ? int.Parse(args[0]) : 0, Console.In);
-    }
+    public static void Main(string[] args) => Play(args.Length > 0 ? int.Parse(args[0]) : 0, Console.In);
 
-    // Runs the game from the intro to the end of the input, or to Quit. lang is the scene's Options.lang.
+    // Runs the game from the intro to the end of the input, or to Quit. language is the scene's Options.lang.
     public static void Play(int language, TextReader input)
     {
         lang = language;
         Application.levels.Clear();
-        Level("intro", Intro);
-        foreach (var name in new[] { "menu", "credits", "options", "changelog", "levelselect" }) Level(name, Menu);
-        Level("loading", Loading);
-        Level("main", Game);
+        foreach (var name in new[] { "intro", "menu", "credits", "options", "changelog", "levelselect", "loading", "main" })
+            Application.levels.Add(new(name, () =>
+            {
+                Console.WriteLine("level: " + name);
+                shown.Clear();
+                (name == "intro" ? Intro : name == "loading" ? Loading : name == "main" ? Game : (Action)Menu)();
+                Draw();
+            }));
         Application.draw = Draw;
         Application.LoadLevel(0);
         Application.Frame();
@@ -39,67 +39,49 @@ public static class Program
     // A number N runs N frames; otherwise the line's words are pressed, clicked or typed in one frame.
     public static void Step(string line)
     {
-        int n;
-        if (int.TryParse(line, out n))
+        if (int.TryParse(line, out var n))
         {
             for (; n > 0 && !Application.quit; n--) Application.Frame();
             return;
         }
         var typed = line.IndexOf("Player.Console=");
-        foreach (var word in (typed < 0 ? line : line.Substring(0, typed)).Split(' ', StringSplitOptions.RemoveEmptyEntries))
+        foreach (var word in (typed < 0 ? line : line.Remove(typed)).Split(' ', StringSplitOptions.RemoveEmptyEntries))
         {
+            var rig = Object.FindObjectOfType<RigidbodyFirstPersonController>();
+            var menus = Object.FindObjectOfType<Menus>();
+            var button = word.Substring(word.IndexOf('.') + 1).Split('=');
             if (word == "W" || word == "S")
             {
-                var c = Object.FindObjectOfType<RigidbodyFirstPersonController>();
-                if (c != null && c.enabled) c.transform.position += c.transform.forward * (word == "W" ? 1 : -1);
+                if (rig?.enabled == true) rig.transform.position += rig.transform.forward * (word == "W" ? 1 : -1);
             }
-            else if (word.StartsWith("Menus.")) Click(word.Substring(6).Split('='));
-            else Input.pressed.Add(word);
+            else if (!word.StartsWith("Menus.")) Input.pressed.Add(word);
+            else if (menus != null)
+            {
+                var dropdown = button[0] == "QualityChange" ? menus.Quadd : button[0] == "DifficultyChange" ? menus.Difdd : null;
+                if (dropdown != null) dropdown.value = int.Parse(button[1]);
+                menus.SendMessage(button[0], button.Length > 1 ? button[1] : null);
+            }
         }
-        var p = Object.FindObjectOfType<Player>();
-        if (typed >= 0 && p != null && p.cInput.gameObject.activeInHierarchy)
+        var player = Object.FindObjectOfType<Player>();
+        if (typed >= 0 && player != null && player.cInput.gameObject.activeInHierarchy)
         {
-            p.cInput.text = line.Substring(typed + 15);
-            p.SendMessage("Console");
+            player.cInput.text = line.Substring(typed + 15);
+            player.SendMessage("Console");
         }
         Application.Frame();
-    }
-
-    // The button or dropdown wired to that Menus method; a dropdown is set to the number first.
-    static void Click(string[] button)
-    {
-        var menus = Object.FindObjectOfType<Menus>();
-        if (menus == null) return;
-        var dropdown = button[0] == "QualityChange" ? menus.Quadd : button[0] == "DifficultyChange" ? menus.Difdd : null;
-        if (dropdown != null) dropdown.value = int.Parse(button[1]);
-        menus.SendMessage(button[0], button.Length > 1 ? button[1] : null);
     }
 
     static void Draw()
     {
         foreach (var g in GameObject.scene)
         {
-            Object c = g.GetComponent<Text>() ?? (Object)g.GetComponent<Canvas>() ?? g.GetComponent<Dropdown>();
-            if (c == null) continue;
-            var now = !g.activeInHierarchy ? "hidden" : c is Text t ? t.text : c is Dropdown d ? d.value.ToString() : "shown";
-            string was;
-            if (shown.TryGetValue(c, out was) && was != now) Console.WriteLine(g.name + ": " + now);
-            shown[c] = now;
+            var text = g.GetComponent<Text>()?.text ?? g.GetComponent<Dropdown>()?.value.ToString() ?? (g.GetComponent<Canvas>() != null ? "shown" : null);
+            var now = g.activeInHierarchy ? text : "hidden";
+            if (text != null && shown.TryGetValue(g, out var was) && was != now) Console.WriteLine(g.name + ": " + now);
+            shown[g] = now;
         }
     }
 
-    static void Level(string name, Action build)
-    {
-        Application.levels.Add(new KeyValuePair<string, Action>(name, () =>
-        {
-            Console.WriteLine("level: " + name);
-            shown.Clear();
-            build();
-            Draw();
-        }));
-    }
-
-    //<-------Scenes------>
     static void Intro()
     {
         var screen = new GameObject("video");
@@ -110,8 +92,7 @@ public static class Program
 
     static void Menu()
     {
-        Options();
-        var menus = Pause();
+        var menus = OptionsAndMenus();
         menus.Quadd = new GameObject("quality").AddComponent<Dropdown>();
         menus.Difdd = new GameObject("difficulty").AddComponent<Dropdown>();
         menus.qualityDD = menus.difficultyDD = true;
@@ -126,7 +107,6 @@ public static class Program
 
     static void Game()
     {
-        var options = Options();
         new GameObject("mouse").AddComponent<MouseRemove>();
         var facing = Quaternion.LookRotation(new Vector3(1, 0, 1));
         var rig = new GameObject("FPSController") { tag = "Player" };
@@ -139,29 +119,51 @@ public static class Program
         var player = body.AddComponent<Player>();
         body.AddComponent<HeadBob>();
         player.audioSource = body.AddComponent<AudioSource>();
-        player.audioSource.clip = new AudioClip { name = "music" };
+        player.audioSource.clip = new AudioClip();
         player.audioSource.Play();
-        player.deathMusic = new AudioClip { name = "death music" };
+        player.deathMusic = new AudioClip();
         body.AddComponent<BoxCollider>().enabled = false;
         body.AddComponent<Rigidbody>().isKinematic = true;
-        var gunObject = new GameObject("gun", body);
-        var gun = gunObject.AddComponent<Gun>();
-        gun.outPoint = new GameObject("outPoint", gunObject);
+        var gun = new GameObject("gun", body).AddComponent<Gun>();
+        gun.outPoint = new GameObject("outPoint", gun.gameObject);
         gun.flash = Effect("muzzle flash", 0.1f);
-        gunObject.AddComponent<Rigidbody>().isKinematic = true;
-        gunObject.AddComponent<MeshCollider>().enabled = false;
+        gun.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+        gun.gameObject.AddComponent<MeshCollider>().enabled = false;
         new GameObject("camera", body).AddComponent<VignetteAndChromaticAberration>().enabled = false;
-        player.options = options;
         player.healthTxt = Label("health");
         player.scoreTxt = Label("score");
         player.ammoTxt = Label("ammo");
         player.death = Label("death");
         player.continueTxt = Label("continue");
-        player.debugTxt = Hidden(Label("debug"));
+        player.debugTxt = Label("debug");
         player.debugTxt.text = "Debug mode";
-        player.console = Hidden(new GameObject("console").AddComponent<Canvas>());
+        player.debugTxt.gameObject.SetActive(false);
+        player.console = new GameObject("console").AddComponent<Canvas>();
+        player.console.gameObject.SetActive(false);
         player.cInput = new GameObject("input", player.console.gameObject).AddComponent<InputField>();
-        Pause();
+        player.options = OptionsAndMenus().gameObject;
+        var enemy = new GameObject("enemy", null, true) { tag = "Enemy" };
+        enemy.AddComponent<Animator>();
+        enemy.AddComponent<NavMeshAgent>().stoppingDistance = 8;
+        enemy.AddComponent<CapsuleCollider>();
+        new GameObject("ragdoll", enemy).AddComponent<Rigidbody>();
+        enemy.AddComponent<Enemy>().outPoint = new GameObject("outPoint", enemy).transform;
+        enemy.GetComponent<Enemy>().mFlash = gun.flash;
+        var spawn = new GameObject("spawn").AddComponent<Spawn>();
+        spawn.enemy = enemy;
+        spawn.min = spawn.max = 20;
+        player.grenade = new GameObject("grenade", null, true);
+        player.grenade.AddComponent<Explosion>().explosion = Effect("explosion", 2);
+        player.grenade.AddComponent<Rigidbody>().mass = 280;
+        Resources.assets["BloodSplat"] = Effect("BloodSplat", 1);
+        for (var type = 1; type <= 2; type++)
+        {
+            var box = new GameObject(type == 1 ? "health box" : "ammo box");
+            box.transform.position = facing.forward * (-0.5f - 3 * type);
+            box.AddComponent<HealthBox>().type = type;
+            box.AddComponent<BoxCollider>();
+            box.AddComponent<MeshRenderer>();
+        }
     }
 
     static GameObject Options()
@@ -171,20 +173,16 @@ public static class Program
         return options;
     }
 
-    static Menus Pause()
+    // The options object, with a Menus and its hidden pause menu.
+    static Menus OptionsAndMenus()
     {
-        var menus = new GameObject("menus").AddComponent<Menus>();
-        menus.pMenu = Hidden(new GameObject("pause").AddComponent<Canvas>());
+        var menus = Options().AddComponent<Menus>();
+        menus.pMenu = new GameObject("pause").AddComponent<Canvas>();
+        menus.pMenu.gameObject.SetActive(false);
         return menus;
     }
 
-    static Text Label(string name) { return new GameObject(name).AddComponent<Text>(); }
-
-    static T Hidden<T>(T c) where T : Component
-    {
-        c.gameObject.SetActive(false);
-        return c;
-    }
+    static Text Label(string name) => new GameObject(name).AddComponent<Text>();
 
     // A blank placeholder for an effect's art: a prefab that removes itself after its time.
     static GameObject Effect(string name, float time)

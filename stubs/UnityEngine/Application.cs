@@ -1,5 +1,5 @@
-// A stand-in for Unity's Application, Time, Input, Cursor, QualitySettings, Debug, Random and Resources: not Unity.
-// Application also holds the host's build list and runs the frame in Unity's order.
+// A stand-in for Unity's Application (with the host's build list and frame), Time, Input, Cursor, QualitySettings,
+// Debug, Random and Resources: not Unity.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,7 +15,6 @@ public static class Application
     internal static readonly List<KeyValuePair<Object, float>> destroys = new();
     static int load = -1;
 
-    public static string loadedLevelName => levels[loadedLevel].Key;
     public static void LoadLevel(int index) => load = index;
     public static void LoadLevel(string name) => load = levels.FindIndex(l => l.Key == name);
     public static void Quit() => quit = true;
@@ -25,18 +24,21 @@ public static class Application
     {
         Time.deltaTime = Time.timeScale / 60;
         Time.time += Time.deltaTime;
-        foreach (var m in Scripts().Where(m => !m.started).ToList())
+        foreach (var m in GameObject.All<MonoBehaviour>().Where(m => m.enabled && !m.started))
         {
             m.started = true;
             m.SendMessage("Start");
         }
-        foreach (var m in Scripts().Where(m => m.started).ToList()) m.SendMessage("Update");
+        foreach (var m in GameObject.All<MonoBehaviour>().Where(m => m.enabled && m.started)) m.SendMessage("Update");
         Physics.Step();
         foreach (var d in destroys.Where(d => d.Value <= Time.time).ToList())
         {
             destroys.Remove(d);
-            if (d.Key is GameObject g) g.Remove();
-            if (d.Key is Component c) c.gameObject.components.Remove(c);
+            if (d.Key is GameObject g)
+            {
+                GameObject.scene.RemoveAll(g.Tree().Contains);
+                g.transform.parent = null;
+            }
         }
         Input.pressed.Clear();
         draw?.Invoke();
@@ -47,9 +49,6 @@ public static class Application
         destroys.Clear();
         levels[loadedLevel].Value();
     }
-
-    static IEnumerable<MonoBehaviour> Scripts() =>
-        GameObject.scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(m => m.enabled);
 }
 
 public static class Time

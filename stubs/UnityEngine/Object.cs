@@ -10,15 +10,14 @@ public class Object
 {
     public string name;
 
-    // Clones a GameObject with its components and children; the clone's references into itself point to the clone.
+    // Clones a GameObject with its components and children; its scripts' public fields that point into it point to the clone.
     public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
     {
         var map = new Dictionary<object, object>();
         var clone = ((GameObject)original).Clone(null, map);
         foreach (var m in map.Values.OfType<MonoBehaviour>())
-            for (var t = m.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (f.GetValue(m) is object v && map.TryGetValue(v, out var c)) f.SetValue(m, c);
+            foreach (var f in m.GetType().GetFields())
+                if (f.GetValue(m) is object v && map.TryGetValue(v, out var c)) f.SetValue(m, c);
         clone.transform.position = position;
         clone.transform.rotation = rotation;
         return clone;
@@ -27,8 +26,7 @@ public class Object
     public static void Destroy(Object obj) => Destroy(obj, 0f);
     public static void Destroy(Object obj, float t) => Application.destroys.Add(new(obj, Time.time + t));
 
-    public static T FindObjectOfType<T>() where T : class =>
-        GameObject.scene.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+    public static T FindObjectOfType<T>() where T : class => GameObject.All<T>().FirstOrDefault();
 }
 
 public class GameObject : Object
@@ -67,6 +65,7 @@ public class GameObject : Object
     public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
     public static GameObject[] FindGameObjectsWithTag(string tag) => scene.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 
+    internal static List<T> All<T>() => scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
     internal IEnumerable<GameObject> Tree() => transform.children.SelectMany(c => c.gameObject.Tree()).Prepend(this);
 
     internal GameObject Clone(GameObject parent, Dictionary<object, object> map)
@@ -86,19 +85,12 @@ public class GameObject : Object
         foreach (var t in transform.children) t.gameObject.Clone(g, map);
         return g;
     }
-
-    internal void Remove()
-    {
-        transform.parent = null;
-        scene.RemoveAll(Tree().Contains);
-    }
 }
 
 public class Component : Object
 {
     public GameObject gameObject { get; internal set; }
     public Transform transform => gameObject.transform;
-    public string tag => gameObject.tag;
     public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
     internal object Copy() => MemberwiseClone();
 }
@@ -117,7 +109,7 @@ public class MonoBehaviour : Behaviour
     {
         var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         try { m?.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }); }
-        catch (TargetInvocationException e) { Console.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message); }
+        catch (TargetInvocationException e) { Console.WriteLine(e.InnerException); }
     }
 }
 
