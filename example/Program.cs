@@ -45,10 +45,10 @@ public static class Program
             return;
         }
         var typed = line.IndexOf("Player.Console=");
+        var rig = Object.FindObjectOfType<RigidbodyFirstPersonController>();
+        var menus = Object.FindObjectOfType<Menus>();
         foreach (var word in (typed < 0 ? line : line.Remove(typed)).Split(' ', StringSplitOptions.RemoveEmptyEntries))
         {
-            var rig = Object.FindObjectOfType<RigidbodyFirstPersonController>();
-            var menus = Object.FindObjectOfType<Menus>();
             var button = word.Substring(word.IndexOf('.') + 1).Split('=');
             if (word == "W" || word == "S")
             {
