@@ -49,7 +49,6 @@ public static class Program
         var menus = Object.FindObjectOfType<Menus>();
         foreach (var word in (typed < 0 ? line : line.Remove(typed)).Split(' ', StringSplitOptions.RemoveEmptyEntries))
         {
-            var button = word.Substring(word.IndexOf('.') + 1).Split('=');
             if (word == "W" || word == "S")
             {
                 if (rig?.enabled == true) rig.transform.position += rig.transform.forward * (word == "W" ? 1 : -1);
@@ -57,6 +56,7 @@ public static class Program
             else if (!word.StartsWith("Menus.")) Input.pressed.Add(word);
             else if (menus != null)
             {
+                var button = word.Substring(6).Split('=');
                 var dropdown = button[0] == "QualityChange" ? menus.Quadd : button[0] == "DifficultyChange" ? menus.Difdd : null;
                 if (dropdown != null) dropdown.value = int.Parse(button[1]);
                 menus.SendMessage(button[0], button.Length > 1 ? button[1] : null);
@@ -147,8 +147,9 @@ public static class Program
         enemy.AddComponent<NavMeshAgent>().stoppingDistance = 8;
         enemy.AddComponent<CapsuleCollider>();
         new GameObject("ragdoll", enemy).AddComponent<Rigidbody>();
-        enemy.AddComponent<Enemy>().outPoint = new GameObject("outPoint", enemy).transform;
-        enemy.GetComponent<Enemy>().mFlash = gun.flash;
+        var shooter = enemy.AddComponent<Enemy>();
+        shooter.outPoint = new GameObject("outPoint", enemy).transform;
+        shooter.mFlash = gun.flash;
         var spawn = new GameObject("spawn").AddComponent<Spawn>();
         spawn.enemy = enemy;
         spawn.min = spawn.max = 20;
