@@ -71,7 +71,7 @@ public class Enemy : MonoBehaviour {
                 anim.CrossFade("Idle", 1f);
             }
             gameObject.transform.LookAt(target);
-            if (Physics.Raycast(transform.position, new Vector3(transform.forward.x, transform.forward.y, transform.forward.z), out hit, 15f))
+            if (Physics.Raycast(transform.position, transform.forward, out hit, 15f))
             {
                 if (Timer >= fireRate)
                 {

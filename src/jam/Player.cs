@@ -106,7 +106,7 @@ public class Player : MonoBehaviour
             {
                 cClip--;
                 gameObject.GetComponentsInChildren<Gun>()[0].Shoot();
-                if (Physics.Raycast(transform.position, new Vector3(transform.forward.x, transform.forward.y, transform.forward.z), out hit, 50f))
+                if (Physics.Raycast(transform.position, transform.forward, out hit, 50f))
                 {
                     if (hit.collider.gameObject.tag == "Enemy")
                     {

@@ -7,7 +7,7 @@ public class VideoPlay : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        GetComponent<RawImage>().texture = video as MovieTexture;
+        GetComponent<RawImage>().texture = video;
         audioSrc = GetComponent<AudioSource>();
         audioSrc.clip = video.audioClip;
         video.Play();
