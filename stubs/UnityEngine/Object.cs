@@ -77,10 +77,10 @@ public class GameObject : Object
         map[transform] = g.transform;
         foreach (var c in components.Skip(1))
         {
-            var k = (Component)c.Copy();
-            k.gameObject = g;
-            g.components.Add(k);
-            map[c] = k;
+            var copy = (Component)c.Copy();
+            copy.gameObject = g;
+            g.components.Add(copy);
+            map[c] = copy;
         }
         foreach (var t in transform.children) t.gameObject.Clone(g, map);
         return g;
@@ -119,7 +119,7 @@ public class Transform : Component
     internal readonly List<Transform> children = new();
     public Quaternion rotation = Quaternion.LookRotation(new Vector3(0, 0, 1));
     Vector3 pos;
-    Transform up;
+    Transform parentTransform;
 
     public Vector3 position
     {
@@ -133,12 +133,12 @@ public class Transform : Component
     public Vector3 forward => rotation.forward;
     public Transform parent
     {
-        get => up;
+        get => parentTransform;
         set
         {
-            up?.children.Remove(this);
-            up = value;
-            up?.children.Add(this);
+            parentTransform?.children.Remove(this);
+            parentTransform = value;
+            parentTransform?.children.Add(this);
         }
     }
     public void LookAt(Transform target) => rotation = Quaternion.LookRotation(target.position - position);
